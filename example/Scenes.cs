@@ -10,6 +10,7 @@ public static class Scenes
         Engine.sceneBuilders["Title Screen"] = TitleScreen;
         Engine.sceneBuilders["Character Select Screen"] = CharacterSelectScreen;
         Engine.sceneBuilders["Intro Cutscene"] = IntroCutscene;
+        Engine.sceneBuilders["Emerald Hill Zone Act 1"] = ActOne;
     }
 
     static GameObject Make(string name, float x, float y, Transform parent = null)
@@ -102,5 +103,149 @@ public static class Scenes
         var ruby = Sprite("Ruby", x, y);
         ruby.AddComponent<RubyFunctions>().warp = Sprite("Warp", 0, 0, ruby.transform);
         return ruby;
+    }
+
+    // Act 1, left to right: a wall, a pit, a hazard, the start beside the arriving Ruby, 110 rings on
+    // level ground, a downhill and an uphill stretch, a wall, an enemy, the goal sign and a wall.
+    static void ActOne()
+    {
+        Level("Emerald Hill Zone Act 1", -1, 86);
+        var levelName = Make("Level Name", 0, 2);
+        levelName.AddComponent<Text>().text = "Emerald Hill Zone Act 1";
+        levelName.SetActive(false);
+        var levelText = Make("Level Text", 0, 0).AddComponent<LevelText>();
+        levelText.currentLevelName = levelName;
+        levelText.timeToShowLevelName = 3;
+        Ruby(-1.5f, 0.3f);
+
+        Block("Left Wall", -13, -12, 0, 3, "Ground", "Terrain");
+        Ground(-12, -6, "Even Terrain");
+        Block("Pit", -6, -4.5f, -3, -1.5f, "Pit", "Untagged", true);
+        Ground(-4.5f, 30, "Even Terrain");
+        Block("Spikes", -2.75f, -2.25f, 0, 0.3f, "Hazardous Material", "Untagged", true);
+        Ground(30, 40, "Right Hill");
+        Ground(40, 50, "Left Hill");
+        Ground(50, 92, "Even Terrain");
+        for (var i = 0; i < 110; i++)
+        {
+            Block("Ring", 1 + i * 0.25f, 1.2f + i * 0.25f, 0.15f, 0.35f, "Default", "Ring", true);
+        }
+        Block("Wall", 54, 55, 0, 1.2f, "Ground", "Terrain");
+        var enemy = Enemy(62, 0.25f);
+        enemy.leftExtreme = new Vector2(59, 0.25f);
+        enemy.rightExtreme = new Vector2(65, 0.25f);
+        var goal = Sprite("Goal Sign", 76, 1).AddComponent<GoalFunctions>();
+        Box<BoxCollider2D>(goal.gameObject, 0.6f, 2, true);
+        goal.nextLevel = "Emerald Hill Zone Act 2";
+        goal.spinTimes = 3;
+        goal.levelMusic = Make("Level Music", 0, 0);
+        goal.gameObject.AddComponent<Animator>().clips["Sign Spin"] = new AnimationClip { length = 0.5f, loop = true, events = { (0.5f, "CompleteCycle") } };
+        Block("End Wall", 91, 92, 0, 3, "Ground", "Terrain");
+    }
+
+    // Ground from left to right with its top at 0, marked level, downhill or uphill by a layer the scripts read.
+    static void Ground(float left, float right, string slopeLayer)
+    {
+        Block("Ground", left, right, -1, 0, "Ground", "Terrain");
+        Block(slopeLayer, left, right, -1, 0, slopeLayer, "Terrain", true).GetComponent<SpriteRenderer>().enabled = false;
+    }
+
+    // What every level holds: the camera, the HUD, the lives, and the three characters, inactive until one is picked.
+    static void Level(string scene, float cameraLeft, float cameraRight)
+    {
+        MainCamera(0, 1);
+        var camera = Camera.main.gameObject.AddComponent<CameraFunctions>();
+        Engine.SetField(camera, "leftExtreme", cameraLeft);
+        Engine.SetField(camera, "rightExtreme", cameraRight);
+        Engine.SetField(camera, "lowExtreme", -1f);
+        Engine.SetField(camera, "highExtreme", 8f);
+        Make("Lives", 0, 0).AddComponent<LivesFunctions>();
+        var rings = Make("Rings Text", 0, 0).AddComponent<Text>();
+        var lives = Make("Lives Text", 0, 0).AddComponent<Text>();
+
+        var droppedRing = Make("Dropped Ring", 0, 0);
+        droppedRing.AddComponent<Rigidbody2D>();
+        Box<BoxCollider2D>(droppedRing, 0.2f, 0.2f);
+        var collectable = Sprite("Dropped Ring Pickup", 0, 0, droppedRing.transform);
+        collectable.tag = "Dropped Ring";
+        Box<BoxCollider2D>(collectable, 0.2f, 0.2f, true);
+        var pickup = collectable.AddComponent<CollectDroppedRing>();
+        pickup.duration = 4;
+        Engine.SetField(pickup, "parentRing", droppedRing);
+        Engine.KeepAsPrefab(droppedRing);
+
+        var manager = Make("Character Manager", 0, 0).AddComponent<ManageCharacters>();
+        manager.sonic = Character("Sonic", scene, rings, lives, droppedRing);
+        manager.sonic.AddComponent<DropDash>();
+        manager.tails = Character("Tails", scene, rings, lives, droppedRing);
+        var flight = manager.tails.AddComponent<Flight>();
+        flight.neutralFlightLift = 0;
+        flight.risingFlightLift = 2;
+        flight.timeToFly = 3;
+        flight.flightTopSpeed = 4;
+        manager.knuckles = Character("Knuckles", scene, rings, lives, droppedRing);
+        var glide = manager.knuckles.AddComponent<GlidingAndClimbing>();
+        glide.glideLift = -0.5f;
+        glide.glideTopSpeed = 5;
+        glide.climbUpSpeed = 1;
+        glide.climbDownSpeed = -1;
+    }
+
+    static GameObject Character(string name, string scene, Text rings, Text lives, GameObject droppedRing)
+    {
+        var character = Sprite(name, 0, 0.2f);
+        character.tag = "Player";
+        character.AddComponent<Rigidbody2D>();
+        Box<CapsuleCollider2D>(character, 0.3f, 0.4f);
+        Box<CircleCollider2D>(character, 0.3f, 0.3f, false, -0.05f).enabled = false;
+        Box<BoxCollider2D>(character, 0.2f, 0.04f, true, -0.18f);
+        character.AddComponent<Animator>().clips["Duck"] = new AnimationClip { length = 0.25f, events = { (0.25f, "FinishDucking") } };
+        var player = character.AddComponent<MomentumPlatforming>();
+        player.currentSceneName = scene;
+        player.ringsText = rings;
+        player.livesText = lives;
+        player.droppableRing = droppedRing;
+        player.rightCollider = Make("Right Side", 0.17f, 0.05f, character.transform);
+        player.leftCollider = Make("Left Side", -0.17f, 0.05f, character.transform);
+        Box<BoxCollider2D>(player.rightCollider, 0.06f, 0.2f, true);
+        Box<BoxCollider2D>(player.leftCollider, 0.06f, 0.2f, true);
+        player.levelTopRightSpeed = player.levelTopLeftSpeed = 6;
+        player.downhillTopRightSpeed = player.downhillTopLeftSpeed = 8;
+        player.uphillTopRightSpeed = player.uphillTopLeftSpeed = 4;
+        player.acceleration = 4;
+        player.deceleration = 6;
+        player.jumpPower = 6;
+        player.minSpeedForFastRunAnimation = 4;
+        player.mercyInvincibilityPeriod = 2;
+        player.knockPeriod = 0.5f;
+        player.knockForce = 2;
+        player.deathTimer = 1;
+        player.levelEndTimer = 3;
+        character.SetActive(false);
+        return character;
+    }
+
+    static EnemyFunctions Enemy(float x, float y)
+    {
+        var projectile = Sprite("Projectile", 0, 0);
+        projectile.AddComponent<Rigidbody2D>().isKinematic = true;
+        Box<BoxCollider2D>(projectile, 0.1f, 0.1f, true);
+        projectile.AddComponent<ProjectileFunctions>();
+        Engine.KeepAsPrefab(projectile);
+
+        var enemy = Sprite("Enemy", x, y);
+        enemy.tag = "Enemy";
+        enemy.AddComponent<Rigidbody2D>().isKinematic = true;
+        Box<BoxCollider2D>(enemy, 0.4f, 0.4f);
+        enemy.AddComponent<Animator>().clips["Attack"] = new AnimationClip { length = 0.5f, events = { (0.3f, "Shoot") } };
+        var functions = enemy.AddComponent<EnemyFunctions>();
+        functions.projectile = projectile;
+        functions.projectileOrigin = Make("Projectile Origin", 0, 0, enemy.transform);
+        functions.projectileSpeed = 3;
+        functions.enemyHSpeed = 1;
+        functions.minimumRangeOfPlayer = 5;
+        functions.shotCoolDownTime = 2;
+        functions.canShoot = true;
+        return functions;
     }
 }

@@ -26,5 +26,17 @@ static class Game
 
     public static void Type(params string[] lines) => Array.ForEach(lines, Host.Run);
 
+    // Types the keys one frame at a time until done, within a limit of frames.
+    public static void Until(string keys, Func<bool> done, int limit = 3000)
+    {
+        for (var frame = 0; !done(); frame++)
+        {
+            Assert.True(frame < limit, "not done within " + limit + " frames of '" + keys + "'");
+            Host.Run(keys + " 1");
+        }
+    }
+
+    public static MomentumPlatforming Player => Find<MomentumPlatforming>();
+
     public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 }

@@ -12,7 +12,8 @@ namespace UnityEngine
         public string name;
         internal bool destroyed;
 
-        public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
+        // False once destroyed, as a destroyed object compares to null in Unity; a component goes with its object.
+        public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed && !(o is Component c && c.gameObject.destroyed);
 
         public static void Destroy(Object obj)
         {
