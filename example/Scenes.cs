@@ -179,7 +179,7 @@ public static class Scenes
         manager.sonic.AddComponent<DropDash>();
         manager.tails = Character("Tails", scene, rings, lives, droppedRing);
         var flight = manager.tails.AddComponent<Flight>();
-        flight.neutralFlightLift = 0;
+        flight.neutralFlightLift = -0.5f;
         flight.risingFlightLift = 2;
         flight.timeToFly = 3;
         flight.flightTopSpeed = 4;

@@ -117,7 +117,7 @@ public class GlidingAndClimbing : MonoBehaviour
                         GetComponent<MomentumPlatforming>().ChangeAnimationState("Run");
                     }
                 }
-                if (GetComponent<MomentumPlatforming>().horizontalInput > 0 && GetComponent<MomentumPlatforming>().touchingGround && GetComponent<MomentumPlatforming>().groundSlopesDownLeft && GetComponent<MomentumPlatforming>().groundSlopesDownRight && GetComponent<MomentumPlatforming>().enterJumpBallPeriod <= 0)
+                if (GetComponent<MomentumPlatforming>().horizontalInput > 0 && GetComponent<MomentumPlatforming>().touchingGround && GetComponent<MomentumPlatforming>().groundSlopesDownLeft && !GetComponent<MomentumPlatforming>().groundSlopesDownRight && GetComponent<MomentumPlatforming>().enterJumpBallPeriod <= 0)
                 {
                     GetComponent<MomentumPlatforming>().balledCollider.enabled = false;
                     GetComponent<MomentumPlatforming>().normalCollider.enabled = true;
@@ -131,6 +131,10 @@ public class GlidingAndClimbing : MonoBehaviour
                     {
                         GetComponent<MomentumPlatforming>().ChangeAnimationState("Run");
                     }
+                }
+                if (GetComponent<MomentumPlatforming>().rightBlocked)
+                {
+                    currentAbility = knucklesAbility.CLIMBING;
                 }
             }
 
@@ -165,10 +169,12 @@ public class GlidingAndClimbing : MonoBehaviour
                 if (GetComponent<MomentumPlatforming>().touchingGround)
                 {
                     GetComponent<MomentumPlatforming>().currentBehavior = MomentumPlatforming.sonicBehavior.STILLRIGHT;
+                    currentAbility = knucklesAbility.GLIDING;
                 }
                 if (!GetComponent<MomentumPlatforming>().rightBlocked)
                 {
                     GetComponent<MomentumPlatforming>().currentBehavior = MomentumPlatforming.sonicBehavior.STILLRIGHT;
+                    currentAbility = knucklesAbility.GLIDING;
                 }
             }
         }
@@ -210,7 +216,7 @@ public class GlidingAndClimbing : MonoBehaviour
                     GetComponent<MomentumPlatforming>().balledCollider.enabled = false;
                     GetComponent<MomentumPlatforming>().normalCollider.enabled = true;
 
-                    if (GetComponent<MomentumPlatforming>().currentRightSpeed == 0)
+                    if (GetComponent<MomentumPlatforming>().currentLeftSpeed == 0)
                     {
                         GetComponent<MomentumPlatforming>().ChangeAnimationState("Still");
                         GetComponent<MomentumPlatforming>().currentBehavior = MomentumPlatforming.sonicBehavior.STILLLEFT;
