@@ -11,6 +11,9 @@ public static class Scenes
         Engine.sceneBuilders["Character Select Screen"] = CharacterSelectScreen;
         Engine.sceneBuilders["Intro Cutscene"] = IntroCutscene;
         Engine.sceneBuilders["Emerald Hill Zone Act 1"] = ActOne;
+        Engine.sceneBuilders["Emerald Hill Zone Act 2"] = ActTwo;
+        Engine.sceneBuilders["Emerald Hill Zone Act 3"] = ActThree;
+        Engine.sceneBuilders["Ending"] = () => MainCamera(0, 0);
     }
 
     static GameObject Make(string name, float x, float y, Transform parent = null)
@@ -134,12 +137,7 @@ public static class Scenes
         var enemy = Enemy(62, 0.25f);
         enemy.leftExtreme = new Vector2(59, 0.25f);
         enemy.rightExtreme = new Vector2(65, 0.25f);
-        var goal = Sprite("Goal Sign", 76, 1).AddComponent<GoalFunctions>();
-        Box<BoxCollider2D>(goal.gameObject, 0.6f, 2, true);
-        goal.nextLevel = "Emerald Hill Zone Act 2";
-        goal.spinTimes = 3;
-        goal.levelMusic = Make("Level Music", 0, 0);
-        goal.gameObject.AddComponent<Animator>().clips["Sign Spin"] = new AnimationClip { length = 0.5f, loop = true, events = { (0.5f, "CompleteCycle") } };
+        Goal(76, "Emerald Hill Zone Act 2");
         Block("End Wall", 91, 92, 0, 3, "Ground", "Terrain");
     }
 
@@ -151,7 +149,7 @@ public static class Scenes
     }
 
     // What every level holds: the camera, the HUD, the lives, and the three characters, inactive until one is picked.
-    static void Level(string scene, float cameraLeft, float cameraRight)
+    static ManageCharacters Level(string scene, float cameraLeft, float cameraRight)
     {
         MainCamera(0, 1);
         var camera = Camera.main.gameObject.AddComponent<CameraFunctions>();
@@ -189,6 +187,7 @@ public static class Scenes
         glide.glideTopSpeed = 5;
         glide.climbUpSpeed = 1;
         glide.climbDownSpeed = -1;
+        return manager;
     }
 
     static GameObject Character(string name, string scene, Text rings, Text lives, GameObject droppedRing)
@@ -227,19 +226,13 @@ public static class Scenes
 
     static EnemyFunctions Enemy(float x, float y)
     {
-        var projectile = Sprite("Projectile", 0, 0);
-        projectile.AddComponent<Rigidbody2D>().isKinematic = true;
-        Box<BoxCollider2D>(projectile, 0.1f, 0.1f, true);
-        projectile.AddComponent<ProjectileFunctions>();
-        Engine.KeepAsPrefab(projectile);
-
         var enemy = Sprite("Enemy", x, y);
         enemy.tag = "Enemy";
         enemy.AddComponent<Rigidbody2D>().isKinematic = true;
         Box<BoxCollider2D>(enemy, 0.4f, 0.4f);
         enemy.AddComponent<Animator>().clips["Attack"] = new AnimationClip { length = 0.5f, events = { (0.3f, "Shoot") } };
         var functions = enemy.AddComponent<EnemyFunctions>();
-        functions.projectile = projectile;
+        functions.projectile = Projectile();
         functions.projectileOrigin = Make("Projectile Origin", 0, 0, enemy.transform);
         functions.projectileSpeed = 3;
         functions.enemyHSpeed = 1;
@@ -247,5 +240,99 @@ public static class Scenes
         functions.shotCoolDownTime = 2;
         functions.canShoot = true;
         return functions;
+    }
+
+    static GameObject Projectile()
+    {
+        var projectile = Sprite("Projectile", 0, 0);
+        projectile.AddComponent<Rigidbody2D>().isKinematic = true;
+        Box<BoxCollider2D>(projectile, 0.1f, 0.1f, true);
+        projectile.AddComponent<ProjectileFunctions>();
+        return Engine.KeepAsPrefab(projectile);
+    }
+
+    static void Goal(float x, string nextLevel)
+    {
+        var goal = Sprite("Goal Sign", x, 1).AddComponent<GoalFunctions>();
+        Box<BoxCollider2D>(goal.gameObject, 0.6f, 2, true);
+        goal.nextLevel = nextLevel;
+        goal.spinTimes = 3;
+        goal.levelMusic = Make("Level Music", 0, 0);
+        goal.gameObject.AddComponent<Animator>().clips["Sign Spin"] = new AnimationClip { length = 0.5f, loop = true, events = { (0.5f, "CompleteCycle") } };
+    }
+
+    // A boss act: rings on the way in, then an arena whose trigger closes the wall behind, swaps the music and wakes the boss.
+    static BossInitiator BossArena(float cameraRight, GameObject boss)
+    {
+        Block("Left Wall", -6, -5, 0, 4, "Ground", "Terrain");
+        Ground(-5, cameraRight + 8, "Even Terrain");
+        for (var i = 0; i < 10; i++)
+        {
+            Block("Ring", 2 + i * 0.25f, 2.2f + i * 0.25f, 0.15f, 0.35f, "Default", "Ring", true);
+        }
+        var initiator = Make("Boss Arena", 8, 2).AddComponent<BossInitiator>();
+        Box<BoxCollider2D>(initiator.gameObject, 0.5f, 4, true);
+        initiator.leftBossWall = Block("Boss Wall", 6, 6.5f, 0, 4, "Ground", "Terrain");
+        initiator.leftBossWall.SetActive(false);
+        initiator.normalMusic = Make("Level Music", 0, 0);
+        initiator.bossMusic = Make("Boss Music", 0, 0);
+        initiator.bossMusic.SetActive(false);
+        initiator.boss = boss;
+        boss.tag = "Boss";
+        boss.AddComponent<Rigidbody2D>().isKinematic = true;
+        boss.AddComponent<Animator>();
+        boss.SetActive(false);
+        return initiator;
+    }
+
+    // Act 2: the Eggmobile's arena, and past it the goal sign.
+    static void ActTwo()
+    {
+        var manager = Level("Emerald Hill Zone Act 2", 0, 36);
+        var eggmobile = Sprite("Eggmobile", 18, 1.6f);
+        Box<BoxCollider2D>(eggmobile, 1.2f, 0.8f);
+        var boss = eggmobile.AddComponent<BossFight>();
+        var initiator = BossArena(36, eggmobile);
+        Engine.SetField(boss, "projectile", Projectile());
+        Engine.SetField(boss, "sonic", manager.sonic);
+        boss.projectileOrigin = Make("Projectile Origin", 0, 0, eggmobile.transform);
+        boss.bossMusic = initiator.bossMusic;
+        boss.hitCountdown = 2;
+        boss.hitsToDestroy = 3;
+        boss.bossSpeed = 1;
+        boss.leftExtreme = 11;
+        boss.rightExtreme = 22;
+        boss.maxProjectilesToChamber = 1;
+        boss.timeToChamber = 2;
+        boss.projectileCooldownPeriod = 2;
+        boss.projectileSpeed = 3;
+        boss.countdownToEnding = 3;
+        boss.whenToPlayVictoryClip = 2;
+        Goal(30, "Emerald Hill Zone Act 3");
+    }
+
+    // Act 3: the Muncher's arena, and the abduction Ruby that appears once the Muncher explodes.
+    static void ActThree()
+    {
+        Level("Emerald Hill Zone Act 3", 0, 30);
+        var muncher = Sprite("Muncher", 16, -1);
+        Box<BoxCollider2D>(muncher, 0.6f, 0.6f);
+        var boss = muncher.AddComponent<MuncherBossFunctions>();
+        BossArena(30, muncher);
+        Block("Right Wall", 30, 31, 0, 4, "Ground", "Terrain");
+        boss.highExtreme = 1.2f;
+        boss.lowExtreme = -1;
+        boss.enemyVSpeed = 2;
+        boss.bossHitpoints = 3;
+        boss.explosionSprite = Sprite("Explosion", 0, 0, muncher.transform);
+        boss.explosionSprite.transform.localScale = new Vector3(0, 0, 0);
+        var ruby = Sprite("Abduction Ruby", 20, 1.5f);
+        ruby.GetComponent<SpriteRenderer>().enabled = false;
+        var abduction = ruby.AddComponent<AbductionRuby>();
+        abduction.warp = Sprite("Warp", 0, 0, ruby.transform);
+        abduction.warp.transform.localScale = new Vector3(0, 0, 0);
+        abduction.eventTime = 1;
+        ruby.SetActive(false);
+        boss.abductionRuby = ruby;
     }
 }

@@ -1482,7 +1482,7 @@ public class MomentumPlatforming : MonoBehaviour
 				}
 			}
 			if (balledCollider.enabled) {
-				other.collider.GetComponent<MuncherBossFunctions> ().GetHit ();
+				other.collider.SendMessage ("GetHit");
 			}
 		}
 		if (other.gameObject.GetComponent<BossInitiator> ()) {

@@ -258,7 +258,7 @@ public class ActOneTests
         Assert.Equal("Lives: 6", player.livesText.text);
         Assert.Equal(110, player.ringCount);
         Game.Until("", () => player.livesText.text == "Lives: 7", 200);
-        Assert.Contains("Scene 'Emerald Hill Zone Act 2' couldn't be loaded: no builder holds it.", Engine.printed);
+        Assert.Equal("Emerald Hill Zone Act 2", Engine.sceneName);
     }
 
     [Fact]

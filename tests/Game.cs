@@ -27,12 +27,14 @@ static class Game
     public static void Type(params string[] lines) => Array.ForEach(lines, Host.Run);
 
     // Types the keys one frame at a time until done, within a limit of frames.
-    public static void Until(string keys, Func<bool> done, int limit = 3000)
+    public static void Until(string keys, Func<bool> done, int limit = 3000) => Until(() => keys, done, limit);
+
+    public static void Until(Func<string> keys, Func<bool> done, int limit = 3000)
     {
         for (var frame = 0; !done(); frame++)
         {
-            Assert.True(frame < limit, "not done within " + limit + " frames of '" + keys + "'");
-            Host.Run(keys + " 1");
+            Assert.True(frame < limit, "not done within " + limit + " frames");
+            Host.Run(keys() + " 1");
         }
     }
 
