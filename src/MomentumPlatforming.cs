@@ -360,7 +360,7 @@ public class MomentumPlatforming : MonoBehaviour
 			if (horizontalInput == 0 && touchingGround == true && enterJumpBallPeriod <= 0) {
 				balledCollider.enabled = false;
 				normalCollider.enabled = true;
-				if (currentRightSpeed == 0) {
+				if (currentRightSpeed <= 0) {
 					ChangeAnimationState ("Still");
 					currentBehavior = sonicBehavior.STILLRIGHT;
 				} else {

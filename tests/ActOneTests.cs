@@ -75,12 +75,13 @@ public class ActOneTests
         Game.Start(ActOne);
         Game.Type("5");
         var player = Game.Player;
-        Game.Type("jump", "20");
+        Game.Type("right 30", "40", "jump", "20");
         Assert.Equal(sonicBehavior.AIRBORNRIGHT, player.currentBehavior);
         Assert.True(player.transform.position.y > 1 && player.balledCollider.enabled);
         Game.Type("60");
         Assert.Equal(sonicBehavior.STILLRIGHT, player.currentBehavior);
         Assert.Equal(0.2f, player.transform.position.y, 0.01);
+        var x = player.transform.position.x;
 
         Game.Type("down 30");
         Assert.Equal(sonicBehavior.DUCKINGRIGHT, player.currentBehavior);
@@ -91,7 +92,7 @@ public class ActOneTests
         Assert.Equal(sonicBehavior.LEVELROLLINGRIGHT, player.currentBehavior);
         Assert.Equal(8, player.currentRightSpeed, 0.1);
         Game.Type("60");
-        Assert.True(player.transform.position.x > 3);
+        Assert.True(player.transform.position.x > x + 3);
 
         Game.Type("right 60", "down");
         Assert.Equal(sonicBehavior.LEVELROLLINGRIGHT, player.currentBehavior);
