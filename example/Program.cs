@@ -96,14 +96,11 @@ public static class Host
         Engine.Print("camera at " + At(view));
         foreach (var o in Engine.Objects)
         {
-            if (System.Math.Abs(o.transform.position.x - view.x) > 9 || System.Math.Abs(o.transform.position.y - view.y) > 5)
-            {
-                continue;
-            }
             var sprite = o.GetComponent<SpriteRenderer>();
             var animator = o.GetComponent<Animator>();
             var text = o.GetComponent<Text>();
-            if (sprite && sprite.enabled)
+            var inView = System.Math.Abs(o.transform.position.x - view.x) <= 9 && System.Math.Abs(o.transform.position.y - view.y) <= 5;
+            if (sprite && sprite.enabled && inView)
             {
                 var scale = o.transform.localScale.x;
                 Engine.Print("  " + o.name + " at " + At(o.transform.position) + (sprite.flipX ? " flipped" : "")

@@ -23,7 +23,7 @@ namespace UnityEngine
     {
         public Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
         public string state = "";
-        public float time;
+        float time;
 
         // Playing the state already playing goes on with it, as Animator.Play does by default.
         public void Play(string stateName)

@@ -73,7 +73,7 @@ namespace UnityEngine
                 waiting.ForEach(Start);
             }
             Physics2D.Simulate(timeStep);
-            foreach (var script in Scripts().Where(Runs))
+            foreach (var script in Scripts())
             {
                 if (!Runs(script))
                 {

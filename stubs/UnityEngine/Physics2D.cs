@@ -11,7 +11,6 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float gravityScale = 1;
         public bool isKinematic;
     }
 
@@ -97,7 +96,7 @@ namespace UnityEngine
                     body.transform.position += body.velocity * dt;
                     continue;
                 }
-                body.velocity.y += gravity * body.gravityScale * dt;
+                body.velocity.y += gravity * dt;
                 var own = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == body).ToList();
                 Move(body, own, solids, body.velocity.x * dt, true);
                 Move(body, own, solids, body.velocity.y * dt, false);
