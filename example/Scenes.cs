@@ -129,16 +129,22 @@ public static class Scenes
         Ground(30, 40, "Right Hill");
         Ground(40, 50, "Left Hill");
         Ground(50, 92, "Even Terrain");
-        for (var i = 0; i < 110; i++)
-        {
-            Block("Ring", 1 + i * 0.25f, 1.2f + i * 0.25f, 0.15f, 0.35f, "Default", "Ring", true);
-        }
+        Rings(1, 110);
         Block("Wall", 54, 55, 0, 1.2f, "Ground", "Terrain");
         var enemy = Enemy(62, 0.25f);
         enemy.leftExtreme = new Vector2(59, 0.25f);
         enemy.rightExtreme = new Vector2(65, 0.25f);
         Goal(76, "Emerald Hill Zone Act 2");
         Block("End Wall", 91, 92, 0, 3, "Ground", "Terrain");
+    }
+
+    // A row of rings on the ground from left, a quarter apart.
+    static void Rings(float left, int count)
+    {
+        for (var i = 0; i < count; i++)
+        {
+            Block("Ring", left + i * 0.25f, left + 0.2f + i * 0.25f, 0.15f, 0.35f, "Default", "Ring", true);
+        }
     }
 
     // Ground from left to right with its top at 0, marked level, downhill or uphill by a layer the scripts read.
@@ -266,10 +272,7 @@ public static class Scenes
     {
         Block("Left Wall", -6, -5, 0, 4, "Ground", "Terrain");
         Ground(-5, cameraRight + 8, "Even Terrain");
-        for (var i = 0; i < 10; i++)
-        {
-            Block("Ring", 2 + i * 0.25f, 2.2f + i * 0.25f, 0.15f, 0.35f, "Default", "Ring", true);
-        }
+        Rings(2, 10);
         var initiator = Make("Boss Arena", 8, 2).AddComponent<BossInitiator>();
         Box<BoxCollider2D>(initiator.gameObject, 0.5f, 4, true);
         initiator.leftBossWall = Block("Boss Wall", 6, 6.5f, 0, 4, "Ground", "Terrain");

@@ -105,10 +105,11 @@ namespace UnityEngine
             var touching = new HashSet<(Collider2D, Collider2D)>();
             foreach (var a in colliders.Where(c => c.attachedRigidbody != null))
             {
+                var bodyA = a.attachedRigidbody;
                 foreach (var b in colliders)
                 {
                     var bodyB = b.attachedRigidbody;
-                    if (bodyB == a.attachedRigidbody || (bodyB != null && touching.Contains((b, a))) || !a.Touches(b))
+                    if (bodyB == bodyA || (bodyB != null && touching.Contains((b, a))) || !a.Touches(b))
                     {
                         continue;
                     }
