@@ -108,8 +108,9 @@ public static class Scenes
         return ruby;
     }
 
-    // Act 1, left to right: a wall, a pit, a hazard, the start beside the arriving Ruby, 110 rings on
-    // level ground, a downhill and an uphill stretch, a wall, an enemy, the goal sign and a wall.
+    // Act 1, left to right: a wall, an enemy moving up and down, a pit, a hazard, the start beside the
+    // arriving Ruby, 110 rings on level ground, a downhill and an uphill stretch, a wall, an enemy, the
+    // goal sign and a wall.
     static void ActOne()
     {
         Level("Emerald Hill Zone Act 1", -1, 86);
@@ -135,6 +136,16 @@ public static class Scenes
         enemy.leftExtreme = new Vector2(59, 0.25f);
         enemy.rightExtreme = new Vector2(65, 0.25f);
         Goal(76, "Emerald Hill Zone Act 2");
+        // Made after the other enemy, so FindObjectOfType still finds that one first; it wakes within 3 of the
+        // player, out of reach of a fall into the pit, and faces right, the way the player comes from.
+        var bobbing = Enemy(-9.5f, 0.25f);
+        bobbing.verticallyMoving = true;
+        bobbing.goingUp = true;
+        bobbing.lowExtreme = 0.25f;
+        bobbing.highExtreme = 1.5f;
+        bobbing.enemyVSpeed = 1;
+        bobbing.minimumRangeOfPlayer = 2.5f;
+        bobbing.GetComponent<SpriteRenderer>().flipX = true;
         Block("End Wall", 91, 92, 0, 3, "Ground", "Terrain");
     }
 

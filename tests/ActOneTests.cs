@@ -231,6 +231,36 @@ public class ActOneTests
     }
 
     [Fact]
+    public void AnEnemyMovingUpAndDownWakesNearThePlayerShootsAtItTurnsAtItsExtremesAndFallsToARoll()
+    {
+        Game.Start(ActOne);
+        Game.Type("5", "right 60", "left 110", "left jump");
+        var player = Game.Player;
+        var enemy = Engine.Objects.Select(o => o.GetComponent<EnemyFunctions>()).First(e => e && e.verticallyMoving);
+        Assert.False(enemy.activated);
+        Game.Until("left", () => enemy.activated, 120);
+        Assert.InRange(player.transform.position.x, -7, -6);
+        Game.Until("", () => Game.Find<ProjectileFunctions>(), 60);
+        Game.Type("1");
+        var shot = Game.Find<ProjectileFunctions>();
+        Assert.Equal(player.transform.position.x, shot.targetPosition.x, 0.1);
+        Assert.True(shot.projectileRB.velocity.x > 0);
+        Game.Until("", () => !enemy.goingUp, 200);
+        Assert.Equal(enemy.highExtreme, enemy.transform.position.y, 0.05);
+        Assert.Equal(0, player.ringCount);
+
+        Game.Until("", () => !Hurt(player), 60);
+        Game.Type("right 5", "30");
+        Game.Until("", () => enemy.goingUp, 200);
+        Assert.Equal(enemy.lowExtreme, enemy.transform.position.y, 0.05);
+        Assert.Null(Game.Find<ProjectileFunctions>());
+        Game.Until("", () => !enemy.goingUp && enemy.transform.position.y < 1.2f, 200);
+        Game.Until("left", () => player.transform.position.x < -8.6f, 120);
+        Game.Until("left down", () => !enemy, 30);
+        Assert.Equal(sonicBehavior.LEVELROLLINGLEFT, player.currentBehavior);
+    }
+
+    [Fact]
     public void TheGoalSignSpinsOutTheLevelAndOver99RingsGiveALife()
     {
         var player = PastTheWall();
