@@ -50,6 +50,7 @@ public class AbductionRuby : MonoBehaviour
 
             if (timeRemaining <= 0)
             {
+                AudioSource.PlayClipAtPoint(warpSound, Camera.main.transform.position, 0.05f);
                 currentPhase = RubyPhase.WARPING;
             }
         }
@@ -57,7 +58,6 @@ public class AbductionRuby : MonoBehaviour
 
         if (currentPhase == RubyPhase.WARPING)
         {
-            AudioSource.PlayClipAtPoint(warpSound, Camera.main.transform.position, 0.05f);
             if (warp.transform.localScale.x < 10)
             {
                 warp.transform.localScale += new Vector3(2, 2, 2) * Time.deltaTime;
