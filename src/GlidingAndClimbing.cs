@@ -137,8 +137,7 @@ public class GlidingAndClimbing : MonoBehaviour
                     currentAbility = knucklesAbility.CLIMBING;
                 }
             }
-
-            if (currentAbility == knucklesAbility.CLIMBING)
+            else if (currentAbility == knucklesAbility.CLIMBING)
             {
                 if (GetComponent<MomentumPlatforming>().verticalInput == 0)
                 {
@@ -164,6 +163,8 @@ public class GlidingAndClimbing : MonoBehaviour
                     GetComponent<MomentumPlatforming>().balledCollider.enabled = true;
                     GetComponent<MomentumPlatforming>().sonicRB.velocity = new Vector2(GetComponent<MomentumPlatforming>().sonicRB.velocity.x, GetComponent<MomentumPlatforming>().jumpPower);
                     GetComponent<MomentumPlatforming>().ChangeAnimationState("Jump");
+                    GetComponent<MomentumPlatforming>().currentBehavior = MomentumPlatforming.sonicBehavior.AIRBORNRIGHT;
+                    currentAbility = knucklesAbility.GLIDING;
                 }
 
                 if (GetComponent<MomentumPlatforming>().touchingGround)
@@ -211,7 +212,7 @@ public class GlidingAndClimbing : MonoBehaviour
                     GetComponent<MomentumPlatforming>().ChangeAnimationState("Still");
                     GetComponent<MomentumPlatforming>().currentBehavior = MomentumPlatforming.sonicBehavior.AIRBORNLEFT;
                 }
-                if (GetComponent<MomentumPlatforming>().horizontalInput == 0 && GetComponent<MomentumPlatforming>().touchingGround && GetComponent<MomentumPlatforming>().enterJumpBallPeriod <= 0)
+                if (GetComponent<MomentumPlatforming>().horizontalInput <= 0 && GetComponent<MomentumPlatforming>().touchingGround && GetComponent<MomentumPlatforming>().enterJumpBallPeriod <= 0)
                 {
                     GetComponent<MomentumPlatforming>().balledCollider.enabled = false;
                     GetComponent<MomentumPlatforming>().normalCollider.enabled = true;

@@ -73,10 +73,14 @@ public class AbilityTests
         Game.Until("jump down", () => knuckles.currentBehavior != sonicBehavior.AERIALABILITYRIGHT);
         Assert.True(knuckles.touchingGround);
         Assert.Equal(GlidingAndClimbing.knucklesAbility.GLIDING, climbing.currentAbility);
+        Game.Type("1", "jump", "10", "jump", "1");
+        var y = knuckles.transform.position.y;
+        Game.Type("jump", "15");
+        Assert.True(knuckles.transform.position.y > y + 0.5f);
     }
 
     [Fact]
-    public void KnucklesLandsRunningFromARightGlideUphillAndALeftGlideWithoutInput()
+    public void KnucklesLandsRunningFromARightGlideUphillAndALeftGlideWithOrWithoutInput()
     {
         var knuckles = PlayActOneAs(2);
         Game.Until("right", () => knuckles.transform.position.x > 33);
@@ -92,5 +96,9 @@ public class AbilityTests
         Game.Until("jump", () => knuckles.touchingGround);
         Game.Type("jump");
         Assert.Equal(sonicBehavior.DOWNHILLMOVINGLEFT, knuckles.currentBehavior);
+        Game.Type("left 20", "left jump", "left 10", "left jump");
+        Game.Until("left jump", () => knuckles.touchingGround);
+        Game.Type("left jump");
+        Assert.Equal(sonicBehavior.UPHILLMOVINGLEFT, knuckles.currentBehavior);
     }
 }
