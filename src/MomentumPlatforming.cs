@@ -450,7 +450,7 @@ public class MomentumPlatforming : MonoBehaviour
 				balledCollider.enabled = false;
 				normalCollider.enabled = true;
 				if (currentRightSpeed > 0) {
-					currentBehavior = sonicBehavior.DOWNHILLMOVINGRIGHT;
+					currentBehavior = sonicBehavior.UPHILLMOVINGRIGHT;
 					ChangeAnimationState ("Walk");
 					if (currentRightSpeed >= minSpeedForFastRunAnimation) {
 						ChangeAnimationState ("Run");
@@ -467,7 +467,7 @@ public class MomentumPlatforming : MonoBehaviour
 				balledCollider.enabled = false;
 				normalCollider.enabled = true;
 				if (currentRightSpeed > 0) {
-					currentBehavior = sonicBehavior.UPHILLMOVINGLEFT;
+					currentBehavior = sonicBehavior.DOWNHILLMOVINGRIGHT;
 					if (currentRightSpeed < minSpeedForFastRunAnimation) {
 						ChangeAnimationState ("Walk");
 					}

@@ -70,6 +70,16 @@ public class ActOneTests
     }
 
     [Fact]
+    public void LandingOnTheDownhillWhileHoldingBackKeepsRunningDownhill()
+    {
+        Game.Start(ActOne);
+        Game.Type("5", "right 280", "right jump", "right 60");
+        Game.Until("left", () => Game.Player.touchingGround, 30);
+        Assert.True(Game.Player.groundSlopesDownRight);
+        Assert.Equal(sonicBehavior.DOWNHILLMOVINGRIGHT, Game.Player.currentBehavior);
+    }
+
+    [Fact]
     public void JumpDuckRollAndSpinDash()
     {
         Game.Start(ActOne);
