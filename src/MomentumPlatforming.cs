@@ -1499,6 +1499,8 @@ public class MomentumPlatforming : MonoBehaviour
 	{
 		ducked = false;
 		canJump = true;
+		normalCollider.enabled = true;
+		balledCollider.enabled = false;
 
 		ChangeAnimationState ("Still");
 		if (currentBehavior == sonicBehavior.DUCKINGRIGHT) {

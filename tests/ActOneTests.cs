@@ -109,6 +109,10 @@ public class ActOneTests
         Assert.True(player.balledCollider.enabled && !player.normalCollider.enabled);
         Game.Until("down", () => player.currentBehavior != sonicBehavior.LEVELROLLINGRIGHT);
         Assert.Equal(sonicBehavior.DUCKINGRIGHT, player.currentBehavior);
+
+        Game.Type("left 2", "60", "down 30", "1");
+        Assert.Equal(sonicBehavior.STILLLEFT, player.currentBehavior);
+        Assert.True(player.normalCollider.enabled && !player.balledCollider.enabled);
     }
 
     [Fact]
