@@ -576,9 +576,9 @@ public class MomentumPlatforming : MonoBehaviour
 				balledCollider.enabled = false;
 				normalCollider.enabled = true;
 				if (currentLeftSpeed > 0) {
-					currentBehavior = sonicBehavior.UPHILLMOVINGLEFT;
+					currentBehavior = sonicBehavior.LEVELMOVINGLEFT;
 					ChangeAnimationState ("Walk");
-					if (currentRightSpeed >= minSpeedForFastRunAnimation) {
+					if (currentLeftSpeed >= minSpeedForFastRunAnimation) {
 						ChangeAnimationState ("Run");
 					}
 				}
@@ -595,7 +595,7 @@ public class MomentumPlatforming : MonoBehaviour
 				if (currentLeftSpeed > 0) {
 					currentBehavior = sonicBehavior.UPHILLMOVINGLEFT;
 					ChangeAnimationState ("Walk");
-					if (currentRightSpeed >= minSpeedForFastRunAnimation) {
+					if (currentLeftSpeed >= minSpeedForFastRunAnimation) {
 						ChangeAnimationState ("Run");
 					}
 				}
@@ -612,7 +612,7 @@ public class MomentumPlatforming : MonoBehaviour
 				if (currentLeftSpeed > 0) {
 					currentBehavior = sonicBehavior.DOWNHILLMOVINGLEFT;
 					ChangeAnimationState ("Walk");
-					if (currentRightSpeed >= minSpeedForFastRunAnimation) {
+					if (currentLeftSpeed >= minSpeedForFastRunAnimation) {
 						ChangeAnimationState ("Run");
 					}
 				}
