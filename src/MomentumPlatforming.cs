@@ -221,7 +221,7 @@ public class MomentumPlatforming : MonoBehaviour
 			}
 		}
 
-		if (Input.GetButtonDown ("Jump") && touchingGround == true && canJump == true) {
+		if (Input.GetButtonDown ("Jump") && touchingGround == true && canJump == true && controlDisabled == false) {
 			enterJumpBallPeriod = 0.5f;
 			AudioSource.PlayClipAtPoint (jumpSound, Camera.main.transform.position, 1f);
 			normalCollider.enabled = false;
@@ -268,12 +268,12 @@ public class MomentumPlatforming : MonoBehaviour
 			leftBlocked = false;
 		}
 
-		if (normalCollider.IsTouchingLayers (LayerMask.GetMask ("Pit"))) {
+		if (normalCollider.IsTouchingLayers (LayerMask.GetMask ("Pit")) && currentBehavior != sonicBehavior.DYING) {
 			AudioSource.PlayClipAtPoint (dieSound, Camera.main.transform.position, 1f);
 			controlDisabled = true;
 			currentBehavior = sonicBehavior.DYING;
 		}
-		if (balledCollider.IsTouchingLayers (LayerMask.GetMask ("Pit"))) {
+		if (balledCollider.IsTouchingLayers (LayerMask.GetMask ("Pit")) && currentBehavior != sonicBehavior.DYING) {
 			AudioSource.PlayClipAtPoint (dieSound, Camera.main.transform.position, 1f);
 			controlDisabled = true;
 			currentBehavior = sonicBehavior.DYING;
