@@ -1380,14 +1380,14 @@ public class MomentumPlatforming : MonoBehaviour
 		}
 
 
-		if (other.GetComponent<GoalFunctions> ()) {
+		if (other.GetComponent<GoalFunctions> () && currentBehavior != sonicBehavior.PASSLEVEL) {
 			AudioSource.PlayClipAtPoint (other.GetComponent<GoalFunctions> ().spinSound, Camera.main.transform.position, 1f);
 			other.GetComponent<GoalFunctions> ().ChangeAnimationState ("Sign Spin");
 			gameObject.GetComponent<SpriteRenderer> ().flipX = false;
 			ChangeAnimationState ("Run");
 			controlDisabled = true;
 			hasMercyInvincibility = true;
-			mercyInvincibilityPeriod = 20.0f;
+			mercyInvincibilityLeft = 20.0f;
 			levelToCome = other.GetComponent<GoalFunctions> ().nextLevel;
 			currentBehavior = sonicBehavior.PASSLEVEL;
 		}
